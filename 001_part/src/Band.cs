@@ -14,7 +14,7 @@ public class Band : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	    if(GameManager.instance.currentState == GameState.Playing) {
+	    if(GameManager.instance.currentState == GameManager.GameState.RUNNING) {
 	        _animator.Play("Band");
 	    }
 	    // Lerp by deltaTime eases the band a fraction of the remaining gap each frame toward the

@@ -256,7 +256,7 @@ public class Chair : MonoBehaviour {
 
         // A chair counts as in a goal only while playing, unheld, not locked and past its detach
         // cooldown, so holding or locking resets progress.
-        bool inBlueGoal = GameManager.instance.currentState == GameState.Playing && _owner == null && !_attachedToFloor && _detachedCounter <= 0 && Physics.CheckSphere(transform.position, 0.6f, 1<<LayerMask.NameToLayer("Team1Goal"));
+        bool inBlueGoal = GameManager.instance.currentState == GameManager.GameState.RUNNING && _owner == null && !_attachedToFloor && _detachedCounter <= 0 && Physics.CheckSphere(transform.position, 0.6f, 1<<LayerMask.NameToLayer("Team1Goal"));
         //Progress bar
         if(inBlueGoal && !_lastInBlueGoal) {
             GameObject go = Instantiate(scoreProgressPrefab, new Vector3(transform.position.x, transform.position.y + 1, scoreProgressPrefab.transform.position.z),Quaternion.identity) as GameObject;
@@ -281,7 +281,7 @@ public class Chair : MonoBehaviour {
             _blueCounter = timeToLock;
         }
 
-        bool inRedGoal = GameManager.instance.currentState == GameState.Playing && _owner == null && !_attachedToFloor && _detachedCounter <= 0 && Physics.CheckSphere(transform.position, 0.6f, 1<<LayerMask.NameToLayer("Team2Goal"));
+        bool inRedGoal = GameManager.instance.currentState == GameManager.GameState.RUNNING && _owner == null && !_attachedToFloor && _detachedCounter <= 0 && Physics.CheckSphere(transform.position, 0.6f, 1<<LayerMask.NameToLayer("Team2Goal"));
         if(inRedGoal && !_lastInRedGoal) {
             GameObject go = Instantiate(scoreProgressPrefab, new Vector3(transform.position.x, transform.position.y + 1, scoreProgressPrefab.transform.position.z),Quaternion.identity) as GameObject;
             _redGoalProgress = go.GetComponent<ChairScoreProgressBar>();
@@ -337,7 +337,7 @@ public class Chair : MonoBehaviour {
 
         // Falling half a screen below the bottom edge kills the chair; _alive stops further
         // updates while the respawn coroutine runs.
-        if(screenPos.y < -Screen.height/2 && _owner == null && GameManager.instance.currentState == GameState.Playing) {
+        if(screenPos.y < -Screen.height/2 && _owner == null && GameManager.instance.currentState == GameManager.GameState.RUNNING) {
             _alive = false;
             StartCoroutine(respawn());
         }
@@ -364,7 +364,7 @@ public class Chair : MonoBehaviour {
 
 
         // If play ended while waiting, the dead chair is left in place without a replacement.
-        if(GameManager.instance.currentState != GameState.Playing) {
+        if(GameManager.instance.currentState != GameManager.GameState.RUNNING) {
             yield break;
         }
 

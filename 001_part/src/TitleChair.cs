@@ -5,7 +5,7 @@ public class TitleChair : MonoBehaviour {
 	public GameObject chair;
 	// Use this for initialization
 	void Start () {
-	
+		StartCoroutine(spawnChair());
 	}
 	
 	// Update is called once per frame
