@@ -105,8 +105,6 @@ public struct RaycastHit {
 }
 
 public struct ContactPoint {
-    public Vector3 point;
-    public Collider thisCollider;
     public Collider otherCollider;
 }
 
@@ -162,17 +160,14 @@ public static class Physics {
             BoxCollider own = body.GetComponent<BoxCollider>();
             if(own == null) continue;
             List<BoxCollider> now = all.Where(c => c.gameObject != body.gameObject && own.Touches(c)).ToList();
-            foreach(BoxCollider other in now) Send(body, body.touching.Contains(other) ? "OnCollisionStay" : "OnCollisionEnter", own, other);
-            foreach(BoxCollider other in body.touching.Except(now)) Send(body, "OnCollisionExit", own, other);
+            foreach(BoxCollider other in now) Send(body, body.touching.Contains(other) ? "OnCollisionStay" : "OnCollisionEnter", other);
+            foreach(BoxCollider other in body.touching.Except(now)) Send(body, "OnCollisionExit", other);
             body.touching = now;
         }
     }
 
-    static void Send(Rigidbody body, string message, BoxCollider own, BoxCollider other) {
-        var collision = new Collision {
-            collider = other,
-            contacts = new[] { new ContactPoint { point = other.transform.position, thisCollider = own, otherCollider = other } }
-        };
+    static void Send(Rigidbody body, string message, BoxCollider other) {
+        var collision = new Collision { collider = other, contacts = new[] { new ContactPoint { otherCollider = other } } };
         foreach(MonoBehaviour behaviour in body.gameObject.components.OfType<MonoBehaviour>().Where(b => b.started).ToList()) {
             Engine.Call(behaviour, message, collision);
         }
