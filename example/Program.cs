@@ -64,8 +64,8 @@ public static class Program {
 			case "PlayScene1":
 				GameManager manager = GameManager.instance;
 				GameObject uiText = GameObject.Find("UIText");
-				string texts = uiText == null ? "" : string.Format(" texts=\"{0}\"/\"{1}\"",
-					uiText.GetComponentsInChildren<tk2dTextMesh>()[0].text, uiText.GetComponentsInChildren<tk2dTextMesh>()[2].text);
+				tk2dTextMesh[] shown = uiText == null ? null : uiText.GetComponentsInChildren<tk2dTextMesh>();
+				string texts = shown == null ? "" : string.Format(" texts=\"{0}\"/\"{1}\"", shown[0].text, shown[2].text);
 				float angle = GameObject.Find("ship").transform.rotation.eulerAngles.z;
 				return string.Format(CultureInfo.InvariantCulture, "{0} state={1} green={2} pink={3} chairs={4} ship={5:0.0}{6}",
 					scene, manager == null ? "LOADING" : manager.currentState.ToString(), GameManager.numBlueChairs, GameManager.numRedChairs,
