@@ -157,6 +157,8 @@ public class MonoBehaviour : Behaviour {
         return coroutine;
     }
 
+    public void StopCoroutine(Coroutine routine) { Engine.coroutines.Remove(routine); }
+
     public static void print(object message) { Debug.Log(message); }
 }
 

@@ -87,9 +87,13 @@ public class Rigidbody : Component {
     public void MovePosition(Vector3 position) { transform.position = position; }
     public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
 
-    /// <summary>Impulses change the velocity by force/mass, forces by force/mass over one step.</summary>
+    /// <summary>Impulses change the velocity by force/mass, forces by force/mass over one step; the
+    /// torque about the body's position turns the angular velocity likewise (unit inertia per mass).</summary>
     public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) {
-        if(!isKinematic) velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
+        if(isKinematic) return;
+        float scale = (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime) / mass;
+        velocity += force * scale;
+        angularVelocity += Vector3.Cross(position - transform.position, force) * scale;
     }
 
     public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) {
@@ -150,15 +154,15 @@ public static class Physics {
         return hitInfo.collider != null;
     }
 
-    /// <summary>Moves the bodies by their velocity, then tells each moving body with a collider which
-    /// colliders of other objects it started, went on, or stopped touching.</summary>
+    /// <summary>Moves the bodies by their velocity, then tells each moving body with a collider and a
+    /// script which colliders of other objects it started, went on, or stopped touching.</summary>
     internal static void Simulate() {
         List<Rigidbody> bodies = Engine.Active().Select(g => g.rigidbody).Where(b => b != null && !b.isKinematic).ToList();
         foreach(Rigidbody body in bodies) body.transform.position += body.velocity * Time.fixedDeltaTime;
         List<BoxCollider> all = Colliders(~0).ToList();
         foreach(Rigidbody body in bodies) {
             BoxCollider own = body.GetComponent<BoxCollider>();
-            if(own == null) continue;
+            if(own == null || !body.gameObject.components.OfType<MonoBehaviour>().Any()) continue;
             List<BoxCollider> now = all.Where(c => c.gameObject != body.gameObject && own.Touches(c)).ToList();
             foreach(BoxCollider other in now) Send(body, body.touching.Contains(other) ? "OnCollisionStay" : "OnCollisionEnter", other);
             foreach(BoxCollider other in body.touching.Except(now)) Send(body, "OnCollisionExit", other);
