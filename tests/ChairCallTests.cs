@@ -143,6 +143,7 @@ public class ChairCallTests : Session {
 		Assert.False(Lock("redgoalarea", 1).GetComponent<ScoreLock>().hasChair);
 		Near(20 * 0.7071f, chair.rigidbody.velocity.x, 0.01f);
 		Near(chair.rigidbody.velocity.x, chair.rigidbody.velocity.y, 0.01f);
+		Near(0, chair.rigidbody.angularVelocity.magnitude);
 		Assert.Equal(1, GameManager.numRedChairs);
 		Engine.Step();
 		Assert.Equal(0, GameManager.numRedChairs);

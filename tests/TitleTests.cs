@@ -113,14 +113,15 @@ public class TitleTests : Session {
 
 	[Fact]
 	public void TitleMovesBannerPiecesParticlesAndSendsChairs() {
-		MoveBanner.counter = 0;
 		Title();
 		Vector3 opacity = Find("titleopacity").transform.position;
 		Engine.Step();
 		Assert.Equal(opacity.x + 100, Find("titleopacity").transform.position.x);
 		Engine.Run(4.1f);
 		Assert.Equal(-10, Find("banner").transform.position.x);
-		Assert.Equal(3, GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "titlechairprefab(Clone)"));
+		GameObject[] sent = GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "titlechairprefab(Clone)").ToArray();
+		Assert.Equal(3, sent.Length);
+		Near(-12 + 5 * 4.14f, sent[0].transform.position.x);
 		Engine.Run(5);
 		Near(7, Find("banner").transform.position.x, 0.05f);
 		Near(-30 * 9.14f, Find("moveaway").transform.position.y, 0.5f);

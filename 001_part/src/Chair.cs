@@ -111,6 +111,7 @@ public class Chair : MonoBehaviour {
     }
 
     protected ScoreLock _attachedLock;
+    protected Coroutine _attaching;
 
     protected Transform _redGoal;
     protected Transform _blueGoal;
@@ -420,7 +421,7 @@ public class Chair : MonoBehaviour {
         // Claimed at once so another chair locking in the same step cannot pick this slot.
         _attachedLock.hasChair = true;
 
-        StartCoroutine(finishAttachToFloor(nearestScoreLock));
+        _attaching = StartCoroutine(finishAttachToFloor(nearestScoreLock));
     }
 
     protected IEnumerator finishAttachToFloor(ScoreLock scoreLock) {
@@ -467,6 +468,7 @@ public class Chair : MonoBehaviour {
 
         _attachedLock.hasChair = false;
         _detachedCounter = detachedTime;
+        StopCoroutine(_attaching);
 
 
         // The impulse pushes team 1 chairs up and left, team 2 up and right, away from their goal.
@@ -478,7 +480,7 @@ public class Chair : MonoBehaviour {
 
         _attachedToFloor = false;
 
-        rigidbody.AddForceAtPosition((Vector3)(forceDir * detachForce), (Vector3)(-forceDir*0.8f), ForceMode.Impulse);
+        rigidbody.AddForceAtPosition((Vector3)(forceDir * detachForce), transform.position - (Vector3)(forceDir*0.8f), ForceMode.Impulse);
         changeColor(Color.black);
         gameObject.tag = "Chair";
     }

@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour {
 				audio.Play();
 				audio.loop = false;
 
-				tk2dCamera.Instance.enabled = true;
+				tk2dCamera.Instance.audio.enabled = true;
 
 				Vector3 chairPos = Camera.main.ScreenToWorldPoint(
 					new Vector3( 

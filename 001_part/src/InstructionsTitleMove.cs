@@ -24,7 +24,7 @@ public class InstructionsTitleMove : MonoBehaviour {
 		if(_movingDown){
 			transform.localPosition += Vector3.down*20*Time.deltaTime;
 			if(transform.localPosition.y <= -10)						{
-				transform.localPosition = new Vector3(transform.position.x, -10, transform.position.z);
+				transform.localPosition = new Vector3(transform.localPosition.x, -10, transform.localPosition.z);
 				_movingDown = false;
 			}
 		}	

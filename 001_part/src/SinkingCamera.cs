@@ -19,7 +19,7 @@ public class SinkingCamera : MonoBehaviour {
 	void Update () {
 
 		// Each frame jitters around the pose saved by Shake, and the intensity drops by the decay
-		// amount per frame until it reaches zero.
+		// amount per frame until it reaches zero; then the saved pose is restored.
 		if(shake_intensity > 0){
 			transform.position = originPosition + Random.insideUnitSphere * shake_intensity;
 			// The quaternion components are offset directly and not renormalised, so the tilt
@@ -30,6 +30,10 @@ public class SinkingCamera : MonoBehaviour {
 				originRotation.z + Random.Range(-shake_intensity,shake_intensity) * .2f,
 				originRotation.w + Random.Range(-shake_intensity,shake_intensity) * .2f);
 			shake_intensity -= shake_decay;
+			if(shake_intensity <= 0){
+				transform.position = originPosition;
+				transform.rotation = originRotation;
+			}
 		}
 	}
 	

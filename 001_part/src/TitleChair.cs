@@ -23,7 +23,7 @@ public class TitleChair : MonoBehaviour {
 			GameObject newChair = Instantiate(chair, transform.position, Quaternion.identity) as GameObject;
 			newChair.rigidbody.velocity = transform.TransformDirection(new Vector3(5f, 0, 0));
 			newChair.rigidbody.useGravity = true;
-			newChair.rigidbody.isKinematic = true;
+			newChair.rigidbody.isKinematic = false;
 			newChair.rigidbody.AddExplosionForce(100f, newChair.transform.localPosition, 1f);
 			yield return new WaitForSeconds(2f);
 		}

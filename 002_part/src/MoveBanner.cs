@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class MoveBanner : MonoBehaviour {
-	public static float counter;
+	public float counter;
 	public Vector3 origPos;
 	// Use this for initialization
 	void Start () {
@@ -10,8 +10,7 @@ public class MoveBanner : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// counter is static and not reset here, so all banners share one clock and ease toward x 7
-		// after 5 seconds.
+		// Each banner keeps its own clock and eases toward x 7 after 5 seconds.
 		counter += Time.deltaTime;
 		
 		if (counter > 5){
