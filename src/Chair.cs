@@ -415,8 +415,6 @@ public class Chair : MonoBehaviour {
         // Kinematic so physics cannot move the chair while the coroutine slides it into place.
         rigidbody.isKinematic = true;
 
-        Vector3 shipSurfacePos = _ship.transform.InverseTransformPoint(shipPoint + Vector3.up * 0.8f);
-
         _attachedLock = nearestScoreLock;
         // Claimed at once so another chair locking in the same step cannot pick this slot.
         _attachedLock.hasChair = true;
@@ -480,7 +478,7 @@ public class Chair : MonoBehaviour {
 
         _attachedToFloor = false;
 
-        rigidbody.AddForceAtPosition((Vector3)(forceDir * detachForce), transform.position - (Vector3)(forceDir*0.8f), ForceMode.Impulse);
+        rigidbody.AddForceAtPosition(forceDir * detachForce, transform.position - (Vector3)(forceDir*0.8f), ForceMode.Impulse);
         changeColor(Color.black);
         gameObject.tag = "Chair";
     }

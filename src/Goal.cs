@@ -7,8 +7,6 @@ public class Goal : MonoBehaviour {
 	void Start () {
 		// One lock slot per chair needed to win; with 0 chairs the spacing would divide by zero.
 		int numLocks =  GameManager.instance.chairsToWin;
-		BoxCollider coll = collider as BoxCollider;
-		float lockWidth = numLocks*0.8f + (numLocks-1)*0.2f;
 		float lockBegin = -0.5f + 0.5f/numLocks;
 
 		for(int i = 0; i<numLocks; i++) {

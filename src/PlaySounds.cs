@@ -16,10 +16,9 @@ public class PlaySounds : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		bool isTrue = true;
 		// Skips the first frame, but the flag stays set and plays next frame. Only one zap plays
 		// per frame however many lights burn out.
-		if ((Flicker.makeSound == isTrue) && startFrame == false) {
+		if (Flicker.makeSound && startFrame == false) {
 			electric.Play();
 			Flicker.makeSound = false;
 		}

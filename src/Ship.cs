@@ -23,13 +23,12 @@ public class Ship : MonoBehaviour {
 	/// </summary>
 	void FixedUpdate ()
 	{	
-		float totalLeft = transform.rotation.eulerAngles.z;
 		float totalAngle = Quaternion.Angle(transform.rotation, Quaternion.Euler(0, 0, _targetAngle));
 		// The step is capped at the remaining angle so the ship stops on the target instead of
 		// overshooting; at 10 deg/s and a 0.02 s step, that is 0.2 degrees per tick.
-		totalLeft = Mathf.Min(this.rotateSpeed * Time.fixedDeltaTime, totalAngle);
+		float step = Mathf.Min(this.rotateSpeed * Time.fixedDeltaTime, totalAngle);
 		rigidbody.MoveRotation(Quaternion.RotateTowards(transform.rotation, Quaternion.Euler(0, 0, _targetAngle), 
-			totalLeft));
+			step));
 	}
 	
 	public float targetAngle{
